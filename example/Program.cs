@@ -5,8 +5,10 @@ using galrania;
 var oLic = new cls_mainLic();
 string sUserName = args[0], sProgID = args[1], sDate = "", sSerialnoCRY = "";
 int iOptionen = int.Parse(args[2]);
-string sSerialno = args.Length > 3 ? args[3] : "";
-if (args.Length < 4)
+string sSerialno = "";
+if (args.Length > 3)
+    sSerialno = args[3];
+else
 {
     oLic.createlic(ref sUserName, ref sProgID, ref sSerialno, ref iOptionen, ref sDate);
     Console.WriteLine("Serial: " + sSerialno);
