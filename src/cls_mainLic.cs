@@ -3,8 +3,6 @@ using Microsoft.VisualBasic;
 namespace galrania
 {
     using cls_Extenders;
-    using _v = Microsoft.VisualBasic.Conversion;
-    using Math = System.Math;
     using Microsoft.VisualBasic.CompilerServices;
 
     public partial class cls_mainLic
