@@ -12,15 +12,11 @@ namespace galrania.cls_Extenders
 
         internal static string Left(string Text, int Length)
         {
-            string ret = "";
-            ret = Text.Substring(0, Length);
-            return ret;
+            return Text.Substring(0, Length);
         }
         internal static string Right(string Text, int Length)
         {
-            string ret = "";
-            ret = Text.Substring(Text.Length - Length);
-            return ret;
+            return Text.Substring(Text.Length - Length);
         }
         internal static string LeftOf(string Text, string Search, bool CaseSensitive = true)
         {
